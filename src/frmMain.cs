@@ -778,6 +778,7 @@ namespace SysAlive_3
             SuperTemp.Servertype = servertype;
             SuperTemp.Delay = serverdelay;
             SuperTemp.Alert = serveralert;
+            SuperTemp.Warn = serverwarn;
             SuperTemp.Timeout = servertimeout;
             // The first check is at a random time between 1 and serverdelay seconds, which spreads
             // new servers apart. Random.Next throws if serverdelay is 1 or less, because the upper
@@ -1483,6 +1484,7 @@ namespace SysAlive_3
                             timecounter += ((this.serverdelay * 1000) / nodeList.Count);
                             SuperTemp.Delay = serverdelay;
                             SuperTemp.Alert = serveralert;
+                            SuperTemp.Warn = serverwarn;
                             SuperTemp.Timeout = servertimeout;
                             lbxServer.Items.Add(SuperTemp);
                         }
