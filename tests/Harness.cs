@@ -51,7 +51,7 @@ namespace SysAlive_3.Tests
             Directory.Delete(dir, true);
         }
 
-        protected frmMain Start(string xml = null)
+        protected void Start(string xml = null)
         {
             if (xml != null)
             {
@@ -60,7 +60,13 @@ namespace SysAlive_3.Tests
             Main = new frmMain();
             Get<System.Windows.Forms.Timer>(Main, "tmrTicker").Enabled = false;
             Main.Show();
-            return Main;
+        }
+
+        /// <summary>Clicks Configuration > Program... and returns the dialog it opened.</summary>
+        protected frmProgramConfig OpenConfiguration()
+        {
+            Click(Main, "programToolStripMenuItem_Click");
+            return Get<frmProgramConfig>(Main, "configuration");
         }
 
         protected static T Get<T>(object o, string name)

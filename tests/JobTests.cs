@@ -203,8 +203,7 @@ namespace SysAlive_3.Tests
             Start();
             Main.serveralert = 8;
             Server server = Add("db.test", 5432);
-            Click(Main, "programToolStripMenuItem_Click");
-            frmProgramConfig config = Get<frmProgramConfig>(Main, "configuration");
+            frmProgramConfig config = OpenConfiguration();
             Assert.Equal(new[] { "8", "1", "60", "10" },
                 new[] { "txtAlert", "txtWarn", "txtDelay", "txtTimeout" }.Select(n => Get<TextBox>(config, n).Text));
 
@@ -221,8 +220,7 @@ namespace SysAlive_3.Tests
             Assert.Equal(new[] { 3.5, 0.8, 5.0 }, new[] { Main.dialogsecondstofade, Main.dialogstartopacity, Main.dialogfacetime });
             Assert.Equal(new[] { 30, 1, 30, 10 }, new[] { server.Alert, server.Warn, server.Delay, server.Timeout });
 
-            Click(Main, "programToolStripMenuItem_Click");
-            config = Get<frmProgramConfig>(Main, "configuration");
+            config = OpenConfiguration();
             Get<TextBox>(config, "txtAlert").Text = "2";
             Get<TextBox>(config, "txtWarn").Text = "9";
             Get<TextBox>(config, "txtDelay").Text = "100";
@@ -231,8 +229,7 @@ namespace SysAlive_3.Tests
             Assert.Equal(new[] { 5, 5, 100, 60 }, new[] { Main.serveralert, Main.serverwarn, Main.serverdelay, Main.servertimeout });
             Assert.Equal(5, Add("web.test", 80).Warn);
 
-            Click(Main, "programToolStripMenuItem_Click");
-            config = Get<frmProgramConfig>(Main, "configuration");
+            config = OpenConfiguration();
             Get<TextBox>(config, "txtAlert").Text = "20";
             Click(config, "btnCancel_Click");
             Assert.Equal(5, Main.serveralert);
@@ -265,8 +262,7 @@ namespace SysAlive_3.Tests
         public void SoundSettingsReachProgramAndWarnGoesOn()
         {
             Start();
-            Click(Main, "programToolStripMenuItem_Click");
-            frmProgramConfig config = Get<frmProgramConfig>(Main, "configuration");
+            frmProgramConfig config = OpenConfiguration();
             Click(config, "button1_Click");
             Click(config, "btnSave_Click");
             Assert.Equal(new[] { "", "sounds/offline.wav" }, new[] { Main.soundwarning, Main.soundoffline });
