@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -288,12 +289,12 @@ namespace SysAlive_3.Tests
                 Server server = Add("127.0.0.1", FreePort(), display: "Mail");
 
                 Check(server);
-                Main.SendEmail();
+                MailTick();
                 Thread.Sleep(1500);
                 Assert.Equal(0, smtp.ReceivedEmailCount);
 
                 Check(server);
-                Main.SendEmail();
+                MailTick();
                 for (int i = 0; i < 100 && smtp.ReceivedEmailCount == 0; i++)
                 {
                     Thread.Sleep(100);
@@ -302,6 +303,13 @@ namespace SysAlive_3.Tests
                 Assert.Equal("Report", mail.Subject);
                 Assert.Contains("[Mail] : Offline", mail.Data);
             }
+        }
+
+        /// <summary>Ticks as the timer does once the minute since the last e-mail has passed.</summary>
+        private void MailTick()
+        {
+            typeof(frmMain).GetField("lastemail", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Main, DateTime.Now.AddMinutes(-2));
+            Tick();
         }
 
         [Fact]
