@@ -71,6 +71,11 @@ namespace SysAlive_3
             }
             catch
             {
+                // A connect that cannot even be begun, such as for a port out of range, counts as
+                // a failure, and the server is checked again after the usual delay.
+                this.SetOffline();
+                this.ready = true;
+                this.msCheck = this.CheckTime * 1000;
             }
         }
 
@@ -139,6 +144,7 @@ namespace SysAlive_3
                 if (!client.Connected)
                 {
                     this.SetOffline();
+                    client.Close();
                 }
                 else
                 {
@@ -303,6 +309,7 @@ namespace SysAlive_3
         public String DownloadWebPage(String Url)
         {
             System.Net.HttpWebRequest request;
+            System.Net.WebResponse response = null;
 
             try
             {
@@ -312,7 +319,7 @@ namespace SysAlive_3
                 // Set some reasonable limits on resources used by this request
                 request.Timeout = this.timeout * 1000;
 
-                System.Net.WebResponse response = request.GetResponse();
+                response = request.GetResponse();
 
                 System.IO.Stream resStream = response.GetResponseStream();
                 System.IO.StreamReader reader = new System.IO.StreamReader(resStream);
@@ -324,8 +331,11 @@ namespace SysAlive_3
 
                 return ret;
             }
-            catch (System.Net.WebException e)
+            catch (Exception e)
             {
+                // A read that fails partway, such as on a dropped connection, also counts as a
+                // failed page, and the response is released.
+                if (response != null) { response.Close(); }
                 return "HTTP Get Failed.";
             }
         }

@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Net.Sockets;
 using System.IO;
 using System.Xml;
+using System.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 
@@ -470,7 +471,7 @@ namespace SysAlive_3
             this.lbxMiniLog.Location = new System.Drawing.Point(11, 32);
             this.lbxMiniLog.Name = "lbxMiniLog";
             this.lbxMiniLog.Size = new System.Drawing.Size(289, 98);
-            this.lbxMiniLog.Sorted = true;
+            this.lbxMiniLog.Sorted = false;
             this.lbxMiniLog.TabIndex = 1;
             this.lbxMiniLog.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.lbxMiniLog_DrawItem);
             this.lbxMiniLog.MeasureItem += new System.Windows.Forms.MeasureItemEventHandler(this.lbxMiniLog_MeasureItem);
@@ -679,13 +680,19 @@ namespace SysAlive_3
                     // Centres the text vertically. Example: a 32 px row with a 13 px font gives an
                     // offset of 9.
                     bullshit = (textHeight - lbxServer.Font.Height) / 2;
-                    e.Graphics.DrawString(currentserver.ToString(),
-                        lbxServer.Font, new SolidBrush(currentserver.BackColor),
-                        e.Bounds.Left + imgWidth, e.Bounds.Top + bullshit);
+                    using (SolidBrush brush = new SolidBrush(currentserver.BackColor))
+                    {
+                        e.Graphics.DrawString(currentserver.ToString(),
+                            lbxServer.Font, brush,
+                            e.Bounds.Left + imgWidth, e.Bounds.Top + bullshit);
+                    }
                 }
                 else
                 {
-                    e.Graphics.DrawString(lbxServer.Items[e.Index].ToString(), lbxServer.Font, new SolidBrush(lbxServer.BackColor), e.Bounds);
+                    using (SolidBrush brush = new SolidBrush(lbxServer.BackColor))
+                    {
+                        e.Graphics.DrawString(lbxServer.Items[e.Index].ToString(), lbxServer.Font, brush, e.Bounds);
+                    }
                 }
             }
         }
@@ -1071,8 +1078,8 @@ namespace SysAlive_3
         /// <param name="Event">The log event (text) that describes this event.</param>
         private void NewLog(Icon Ico, string Event)
         {
-            // Keeps at most 5 entries by dropping the first one. The list is sorted, so index 0 is
-            // the lowest entry by text, not the oldest.
+            // Keeps at most 5 entries by dropping the first one. The list keeps the order entries
+            // were added in, so index 0 is the oldest.
             while (lbxMiniLog.Items.Count >=5)
             {
                 lbxMiniLog.Items.RemoveAt(0);
@@ -1179,13 +1186,19 @@ namespace SysAlive_3
                     int textHeight = e.Bounds.Height;
                     int bullshit = 0;
                     bullshit = (textHeight - lbxMiniLog.Font.Height) / 2;
-                    e.Graphics.DrawString(currentserver.ToString(),
-                        lbxMiniLog.Font, new SolidBrush(lbxMiniLog.ForeColor),
-                        e.Bounds.Left + imgWidth, e.Bounds.Top + bullshit);
+                    using (SolidBrush brush = new SolidBrush(lbxMiniLog.ForeColor))
+                    {
+                        e.Graphics.DrawString(currentserver.ToString(),
+                            lbxMiniLog.Font, brush,
+                            e.Bounds.Left + imgWidth, e.Bounds.Top + bullshit);
+                    }
                 }
                 else
                 {
-                    e.Graphics.DrawString(lbxMiniLog.Items[e.Index].ToString(), lbxMiniLog.Font, new SolidBrush(lbxMiniLog.ForeColor), e.Bounds);
+                    using (SolidBrush brush = new SolidBrush(lbxMiniLog.ForeColor))
+                    {
+                        e.Graphics.DrawString(lbxMiniLog.Items[e.Index].ToString(), lbxMiniLog.Font, brush, e.Bounds);
+                    }
                 }
             }
         }
@@ -1357,10 +1370,15 @@ namespace SysAlive_3
                                     }
                                     break;
                                 case "usesound":
-                                    // Only "no" changes the flag. Any other value leaves usesounds
-                                    // as it was, so a reload cannot switch sounds back on.
+                                    // Only "yes" and "no" change the flag. Any other value leaves
+                                    // usesounds as it was.
                                     switch (value.ToLower())
                                     {
+                                            case "yes":
+                                            {
+                                                usesounds = true;
+                                            }
+                                            break;
                                             case "no":
                                             {
                                                 usesounds = false;
@@ -1526,10 +1544,9 @@ namespace SysAlive_3
                 wsw.WriteLine("<fadetime>" + dialogsecondstofade.ToString() + "</fadetime>");
                 wsw.WriteLine("<startingopacity>" + dialogstartopacity.ToString() + "</startingopacity>");
                 // Replacing a backslash with a backslash leaves the path unchanged. Text fields
-                // are written without XML escaping, so a value containing < or & makes a file that
-                // LoadServers cannot parse.
-                wsw.WriteLine("<warningsound>" + soundwarning.Replace(@"\", @"\") + "</warningsound>");
-                wsw.WriteLine("<offlinesound>" + soundoffline.Replace(@"\", @"\") + "</offlinesound>");
+                // are XML escaped, so a value containing < or & still loads.
+                wsw.WriteLine("<warningsound>" + SecurityElement.Escape(soundwarning.Replace(@"\", @"\")) + "</warningsound>");
+                wsw.WriteLine("<offlinesound>" + SecurityElement.Escape(soundoffline.Replace(@"\", @"\")) + "</offlinesound>");
                 if (usesounds)
                 {
                     wsw.WriteLine("<usesound>yes</usesound>");
@@ -1546,21 +1563,21 @@ namespace SysAlive_3
                 {
                     wsw.WriteLine("<sendemails>no</sendemails>");
                 }
-                wsw.WriteLine("<emailfrom>" + emailfrom + "</emailfrom>");
-                wsw.WriteLine("<emailto>" + emailto+ "</emailto>");
-                wsw.WriteLine("<emailsubject>" + emailsubject + "</emailsubject>");
-                wsw.WriteLine("<emailserver>" + emailserver + "</emailserver>");
+                wsw.WriteLine("<emailfrom>" + SecurityElement.Escape(emailfrom) + "</emailfrom>");
+                wsw.WriteLine("<emailto>" + SecurityElement.Escape(emailto)+ "</emailto>");
+                wsw.WriteLine("<emailsubject>" + SecurityElement.Escape(emailsubject) + "</emailsubject>");
+                wsw.WriteLine("<emailserver>" + SecurityElement.Escape(emailserver) + "</emailserver>");
                 wsw.WriteLine("<emailport>" + emailport.ToString() + "</emailport>");
                 wsw.WriteLine("</programdata>");
                 wsw.WriteLine("<systemdata>");
                 foreach (Server server in lbxServer.Items)
                 {
                     wsw.WriteLine("<system>");
-                    wsw.WriteLine("<host>" + server.Host + "</host>");
+                    wsw.WriteLine("<host>" + SecurityElement.Escape(server.Host) + "</host>");
                     wsw.WriteLine("<port>" + server.Port + "</port>");
                     // ToString is written as the display name, so a server added without one saves
                     // whatever its default ToString returns.
-                    wsw.WriteLine("<display>" + server.ToString() + "</display>");
+                    wsw.WriteLine("<display>" + SecurityElement.Escape(server.ToString()) + "</display>");
                     switch (server.Servertype)
                     {
                         case ServerType.HTTP:

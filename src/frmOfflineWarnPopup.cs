@@ -90,10 +90,12 @@ namespace SysAlive_3
                     // This centres the text vertically within an item row that may be taller
                     // because of the icon.
                     int tableheight = (e.Bounds.Height - this.lbxOffline.Font.Height)/2;
-                    e.Graphics.DrawString(s.ToString(), this.lbxOffline.Font, new SolidBrush(this.lbxOffline.ForeColor), e.Bounds.Left + iconwidth, e.Bounds.Top + tableheight);
+                    using (SolidBrush brush = new SolidBrush(this.lbxOffline.ForeColor))
+                        e.Graphics.DrawString(s.ToString(), this.lbxOffline.Font, brush, e.Bounds.Left + iconwidth, e.Bounds.Top + tableheight);
                 }
                 else
-                    e.Graphics.DrawString(this.lbxOffline.Items[e.Index].ToString(), this.lbxOffline.Font, new SolidBrush(this.lbxOffline.BackColor), e.Bounds);
+                    using (SolidBrush brush = new SolidBrush(this.lbxOffline.BackColor))
+                        e.Graphics.DrawString(this.lbxOffline.Items[e.Index].ToString(), this.lbxOffline.Font, brush, e.Bounds);
             }
         }
 
@@ -174,7 +176,7 @@ namespace SysAlive_3
                 // ms interval, that is 1 / (2 * 10) = 0.05 per tick, or 20 ticks. The 1000 /
                 // Interval step is integer division.
                 this.Opacity = (this.Opacity - (this.startopacity / (this.secondstofade * (1000 / this.tmrUpdate.Interval))));
-                if(this.Opacity < 0)
+                if(this.Opacity <= 0)
                 {
                     this.Opacity = 0;
                     this.Hide();

@@ -744,11 +744,13 @@ namespace SysAlive_3
 
 		/// <summary>
 		/// Cancelling the picker clears the path instead of keeping the previous choice. Reset
-		/// clears the dialog's settings, so RestoreDirectory is set again on every call.
+		/// clears the dialog's settings, so RestoreDirectory and the filter are set again on every
+		/// call.
 		/// </summary>
 		private void btnWarningChoose_Click(object sender, EventArgs e)
 		{
 			this.ofdSound.RestoreDirectory = true;
+			this.ofdSound.Filter = "Wav Files|*.wav";
 			DialogResult dialogResult = this.ofdSound.ShowDialog();
 			if (dialogResult == DialogResult.Cancel)
 			{
@@ -764,6 +766,7 @@ namespace SysAlive_3
 		private void btnOfflineChoose_Click(object sender, EventArgs e)
 		{
 			this.ofdSound.RestoreDirectory = true;
+			this.ofdSound.Filter = "Wav Files|*.wav";
 			DialogResult dialogResult = this.ofdSound.ShowDialog();
 			if (dialogResult == DialogResult.Cancel)
 			{

@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Net;
 
 namespace SysAlive_3
 {
     /// <summary>
-    /// Builds one report from a snapshot of the servers and sends it by SMTP, with optional login.
+    /// Builds one report from a snapshot of the servers and sends it by SMTP, with optional login
+    /// over TLS.
     /// </summary>
     class threadedMailQueue
     {
@@ -30,14 +32,19 @@ namespace SysAlive_3
         {
             System.Net.Mail.SmtpClient smtp;
             System.Net.Mail.MailMessage msg;
+            List<Server> newlyoffline = new List<Server>();
             try
             {
                 // If the client or message cannot be built, for example from a malformed address,
-                // the report is silently dropped with no message shown.
+                // the report is dropped and the reason shown, as for a failed send.
                 smtp = new System.Net.Mail.SmtpClient(Server, Port);
                 msg = new System.Net.Mail.MailMessage(From, To);
             }
-            catch { return; }
+            catch (Exception ecks)
+            {
+                System.Windows.Forms.MessageBox.Show(ecks.Message);
+                return;
+            }
             msg.Subject = Subject;
 
             bool goodtogo = false;
@@ -50,11 +57,11 @@ namespace SysAlive_3
                     if (isserver.Status == State.offline)
                     {
                         // PoppedEmail latches true once a server is reported offline, so only a
-                        // server that has newly gone offline triggers a send; nothing here clears
-                        // the flag, so a server stays latched after recovering.
-                        if (isserver.PoppedEmail == false) { goodtogo = true; }
-                        // This flag is set even when no mail is sent, so an offline server found
-                        // outside debug mode is marked as reported once this method has run.
+                        // server that has newly gone offline triggers a send; SetOnline clears
+                        // the flag when the server recovers.
+                        if (isserver.PoppedEmail == false) { goodtogo = true; newlyoffline.Add(isserver); }
+                        // The flag is cleared again below if the send fails, so the outage is
+                        // reported by the next mail.
                         isserver.PoppedEmail = true;
                     }
                     msg.Body = msg.Body + "[" + isserver.ToString() + "] : ";
@@ -119,16 +126,21 @@ namespace SysAlive_3
                     msg.Body += "\r\nEnd Report.";
                     if (myMom.emailauth)
                     {
+                        // The login is sent only once STARTTLS has secured the connection.
+                        smtp.EnableSsl = true;
                         smtp.Credentials = new NetworkCredential(myMom.emailusername, myMom.emailpassword);
                     }
                     smtp.Send(msg);
                 }
                 catch (Exception ecks)
                 {
+                    foreach (Server isserver in newlyoffline) { isserver.PoppedEmail = false; }
                     // Send failures are shown to the user instead of being thrown to the caller.
                     System.Windows.Forms.MessageBox.Show(ecks.Message);
                 }
             }
+            msg.Dispose();
+            smtp.Dispose();
         }
     }
 }

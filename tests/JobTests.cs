@@ -174,7 +174,8 @@ namespace SysAlive_3.Tests
             Main.sendemails = true;
             Main.emailserver = "smtp.test";
             Main.emailport = 2525;
-            Add("web.test", 8080, "HTTP", "Web");
+            Main.emailsubject = "Up & <down>";
+            Add("web.test", 8080, "HTTP", "R&D <web>");
             Add("db.test", 5432);
             Click(Main, "saveToolStripMenuItem_Click");
 
@@ -184,11 +185,12 @@ namespace SysAlive_3.Tests
             Main.sendemails = false;
             Main.emailserver = "";
             Main.emailport = 25;
-            Click(Main, "loadToolStripMenuItem_Click");
+            Main.emailsubject = "";
+            Assert.Empty(Answer(DialogResult.OK, () => Click(Main, "loadToolStripMenuItem_Click")));
 
-            Assert.Equal(new object[] { 45, 7, true, true, "smtp.test", 2525 },
-                new object[] { Main.serverdelay, Main.serveralert, Main.dialogdisable, Main.sendemails, Main.emailserver, Main.emailport });
-            Assert.Equal(new[] { "db.test:5432 db.test 5432 ConnectOnly 45", "Web web.test 8080 HTTP 45" },
+            Assert.Equal(new object[] { 45, 7, true, true, "smtp.test", 2525, "Up & <down>" },
+                new object[] { Main.serverdelay, Main.serveralert, Main.dialogdisable, Main.sendemails, Main.emailserver, Main.emailport, Main.emailsubject });
+            Assert.Equal(new[] { "db.test:5432 db.test 5432 ConnectOnly 45", "R&D <web> web.test 8080 HTTP 45" },
                 Servers().Select(s => s + " " + s.Host + " " + s.Port + " " + s.Servertype + " " + s.Delay));
 
             File.WriteAllText("servers.xml", Xml("",
@@ -302,7 +304,26 @@ namespace SysAlive_3.Tests
                 SmtpMessage mail = smtp.ReceivedEmail.Single();
                 Assert.Equal("Report", mail.Subject);
                 Assert.Contains("[Mail] : Offline", mail.Data);
+
+                Server second = Add("127.0.0.1", FreePort(), display: "Second");
+                Check(second);
+                Check(second);
+                Main.emailauth = true;
+                Assert.Equal(new[] { "Server does not support secure connections." }, Answer(DialogResult.OK, () => Report(smtp.Configuration.Port)));
+                Assert.Equal(1, smtp.ReceivedEmailCount);
+                Main.emailauth = false;
+                Report(smtp.Configuration.Port);
+                Assert.Contains(smtp.ReceivedEmail, m => m.Data.Contains("[Second] : Offline"));
+
+                Main.emailfrom = "not an address";
+                Assert.Equal(new[] { "The specified string is not in the form required for an e-mail address." }, Answer(DialogResult.OK, () => Report(smtp.Configuration.Port)));
             }
+        }
+
+        /// <summary>Sends the report as SendEmail's thread does, here on the test's thread.</summary>
+        private void Report(int port)
+        {
+            new threadedMailQueue("127.0.0.1", port, Main.emailfrom, Main.emailto, Main.emailsubject, Servers().ToArray(), Main).SendNow();
         }
 
         /// <summary>Ticks as the timer does once the minute since the last e-mail has passed.</summary>
