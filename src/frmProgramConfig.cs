@@ -53,7 +53,7 @@ namespace SysAlive_3
 
 		private TrackBar trkFaceTime;
 
-		private GroupBox btnWarningClear;
+		private GroupBox gbxSounds;
 
 		private Label label8;
 
@@ -97,7 +97,7 @@ namespace SysAlive_3
 
 		private Button btnOfflineClear;
 
-		private Button button1;
+		private Button btnWarningClear;
 
 		private TextBox txtWarn;
 
@@ -152,9 +152,9 @@ namespace SysAlive_3
 			this.chkUseDialog = new System.Windows.Forms.CheckBox();
 			this.btnCancel = new System.Windows.Forms.Button();
 			this.btnSave = new System.Windows.Forms.Button();
-			this.btnWarningClear = new System.Windows.Forms.GroupBox();
+			this.gbxSounds = new System.Windows.Forms.GroupBox();
 			this.btnOfflineClear = new System.Windows.Forms.Button();
-			this.button1 = new System.Windows.Forms.Button();
+			this.btnWarningClear = new System.Windows.Forms.Button();
 			this.chkUseSounds = new System.Windows.Forms.CheckBox();
 			this.label8 = new System.Windows.Forms.Label();
 			this.label7 = new System.Windows.Forms.Label();
@@ -185,7 +185,7 @@ namespace SysAlive_3
 			((System.ComponentModel.ISupportInitialize)(this.trkFaceTime)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.trkFadeTime)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.trkStartOpacity)).BeginInit();
-			this.btnWarningClear.SuspendLayout();
+			this.gbxSounds.SuspendLayout();
 			this.groupBox3.SuspendLayout();
 			base.SuspendLayout();
 			this.gbxServer.Controls.Add(this.txtWarn);
@@ -342,21 +342,21 @@ namespace SysAlive_3
 			this.btnSave.Text = "Save Settings";
 			this.btnSave.UseVisualStyleBackColor = true;
 			this.btnSave.Click += new System.EventHandler(this.btnSave_Click);
-			this.btnWarningClear.Controls.Add(this.btnOfflineClear);
-			this.btnWarningClear.Controls.Add(this.button1);
-			this.btnWarningClear.Controls.Add(this.chkUseSounds);
-			this.btnWarningClear.Controls.Add(this.label8);
-			this.btnWarningClear.Controls.Add(this.label7);
-			this.btnWarningClear.Controls.Add(this.btnOfflinePlay);
-			this.btnWarningClear.Controls.Add(this.btnOfflineChoose);
-			this.btnWarningClear.Controls.Add(this.btnWarningPlay);
-			this.btnWarningClear.Controls.Add(this.btnWarningChoose);
-			this.btnWarningClear.Location = new System.Drawing.Point(12, 385);
-			this.btnWarningClear.Name = "btnWarningClear";
-			this.btnWarningClear.Size = new System.Drawing.Size(230, 151);
-			this.btnWarningClear.TabIndex = 4;
-			this.btnWarningClear.TabStop = false;
-			this.btnWarningClear.Text = "Sounds";
+			this.gbxSounds.Controls.Add(this.btnOfflineClear);
+			this.gbxSounds.Controls.Add(this.btnWarningClear);
+			this.gbxSounds.Controls.Add(this.chkUseSounds);
+			this.gbxSounds.Controls.Add(this.label8);
+			this.gbxSounds.Controls.Add(this.label7);
+			this.gbxSounds.Controls.Add(this.btnOfflinePlay);
+			this.gbxSounds.Controls.Add(this.btnOfflineChoose);
+			this.gbxSounds.Controls.Add(this.btnWarningPlay);
+			this.gbxSounds.Controls.Add(this.btnWarningChoose);
+			this.gbxSounds.Location = new System.Drawing.Point(12, 385);
+			this.gbxSounds.Name = "gbxSounds";
+			this.gbxSounds.Size = new System.Drawing.Size(230, 151);
+			this.gbxSounds.TabIndex = 4;
+			this.gbxSounds.TabStop = false;
+			this.gbxSounds.Text = "Sounds";
 			this.btnOfflineClear.Location = new System.Drawing.Point(124, 116);
 			this.btnOfflineClear.Name = "btnOfflineClear";
 			this.btnOfflineClear.Size = new System.Drawing.Size(44, 23);
@@ -364,13 +364,13 @@ namespace SysAlive_3
 			this.btnOfflineClear.Text = "Clear";
 			this.btnOfflineClear.UseVisualStyleBackColor = true;
 			this.btnOfflineClear.Click += new System.EventHandler(this.btnOfflineClear_Click);
-			this.button1.Location = new System.Drawing.Point(124, 74);
-			this.button1.Name = "button1";
-			this.button1.Size = new System.Drawing.Size(44, 23);
-			this.button1.TabIndex = 4;
-			this.button1.Text = "Clear";
-			this.button1.UseVisualStyleBackColor = true;
-			this.button1.Click += new System.EventHandler(this.button1_Click);
+			this.btnWarningClear.Location = new System.Drawing.Point(124, 74);
+			this.btnWarningClear.Name = "btnWarningClear";
+			this.btnWarningClear.Size = new System.Drawing.Size(44, 23);
+			this.btnWarningClear.TabIndex = 4;
+			this.btnWarningClear.Text = "Clear";
+			this.btnWarningClear.UseVisualStyleBackColor = true;
+			this.btnWarningClear.Click += new System.EventHandler(this.btnWarningClear_Click);
 			this.chkUseSounds.Checked = true;
 			this.chkUseSounds.CheckState = System.Windows.Forms.CheckState.Checked;
 			this.chkUseSounds.Location = new System.Drawing.Point(9, 19);
@@ -532,7 +532,7 @@ namespace SysAlive_3
 			base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 			base.ClientSize = new System.Drawing.Size(248, 568);
 			base.Controls.Add(this.groupBox3);
-			base.Controls.Add(this.btnWarningClear);
+			base.Controls.Add(this.gbxSounds);
 			base.Controls.Add(this.btnSave);
 			base.Controls.Add(this.btnCancel);
 			base.Controls.Add(this.groupBox1);
@@ -549,8 +549,8 @@ namespace SysAlive_3
 			((System.ComponentModel.ISupportInitialize)(this.trkFaceTime)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.trkFadeTime)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.trkStartOpacity)).EndInit();
-			this.btnWarningClear.ResumeLayout(false);
-			this.btnWarningClear.PerformLayout();
+			this.gbxSounds.ResumeLayout(false);
+			this.gbxSounds.PerformLayout();
 			this.groupBox3.ResumeLayout(false);
 			this.groupBox3.PerformLayout();
 			base.ResumeLayout(false);
@@ -826,7 +826,7 @@ namespace SysAlive_3
 		/// <summary>
 		/// Clears the warning sound path. The empty value is saved only if Save is pressed.
 		/// </summary>
-		private void button1_Click(object sender, EventArgs e)
+		private void btnWarningClear_Click(object sender, EventArgs e)
 		{
             this.soundwarningpath = "";
 		}

@@ -266,7 +266,7 @@ namespace SysAlive_3.Tests
         {
             Start();
             frmProgramConfig config = OpenConfiguration();
-            Click(config, "button1_Click");
+            Click(config, "btnWarningClear_Click");
             Click(config, "btnSave_Click");
             Assert.Equal(new[] { "", "sounds/offline.wav" }, new[] { Main.soundwarning, Main.soundoffline });
 
