@@ -577,18 +577,18 @@ namespace SysAlive_3
 		/// </summary>
 		private void frmProgramConfig_Load(object sender, EventArgs e)
 		{
-            int num = this.myMom.serveralert;
-            int num2 = this.myMom.serverdelay;
-            int num3 = this.myMom.servertimeout;
+            int alert = this.myMom.serveralert;
+            int delay = this.myMom.serverdelay;
+            int timeout = this.myMom.servertimeout;
 			this.txtEmailFrom.Text = this.myMom.emailfrom;
 			this.txtEmailTo.Text = this.myMom.emailto;
 			this.txtEmailSubject.Text = this.myMom.emailsubject;
 			this.txtEmailServer.Text = this.myMom.emailserver;
-			int num4 = this.myMom.emailport;
-			this.txtEmailPort.Text = num4.ToString();
-            this.txtAlert.Text = num.ToString();
-            this.txtDelay.Text = num2.ToString();
-            this.txtTimeout.Text = num3.ToString();
+			int port = this.myMom.emailport;
+			this.txtEmailPort.Text = port.ToString();
+            this.txtAlert.Text = alert.ToString();
+            this.txtDelay.Text = delay.ToString();
+            this.txtTimeout.Text = timeout.ToString();
 			// TrackBar.Value throws if the value falls outside Minimum..Maximum, so the stored
 			// settings must stay within these ranges: opacity 0..100 (0.0 to 1.0 stored), fade
 			// 10..50 (1.0 to 5.0 seconds), display 10..100 (1.0 to 10.0 seconds). For example, a
@@ -598,9 +598,9 @@ namespace SysAlive_3
 			// 24 and reads back as 2.4.
 			this.trkFadeTime.Value = System.Convert.ToInt32(this.myMom.dialogsecondstofade * 10.0);
 			this.lblStartingOpacity.Text = this.trkStartOpacity.Value.ToString() + "%";
-			this.lblFadeTime.Text = ((double)this.trkFadeTime.Value / 10.0).ToString() + " Seconds";
+			this.lblFadeTime.Text = (this.trkFadeTime.Value / 10.0).ToString() + " Seconds";
 			this.trkFaceTime.Value = System.Convert.ToInt32(this.myMom.dialogfacetime * 10.0);
-			this.lblFaceTime.Text = ((double)this.trkFaceTime.Value / 10.0).ToString() + " Seconds";
+			this.lblFaceTime.Text = (this.trkFaceTime.Value / 10.0).ToString() + " Seconds";
 			this.chkUseDialog.Checked = ! this.myMom.dialogdisable;
 			this.chkUseSounds.Checked = this.myMom.usesounds;
 			this.chkEmail.Checked = this.myMom.sendemails;
@@ -621,7 +621,7 @@ namespace SysAlive_3
 		/// </summary>
 		private void btnSave_Click(object sender, EventArgs e)
 		{
-            int num = this.myMom.serveralert;
+            int previous = this.myMom.serveralert;
 			try
 			{
                 // Alert is clamped to 5..30. For example, 45 is saved as 30 and 2 as 5.
@@ -637,10 +637,10 @@ namespace SysAlive_3
 			}
 			catch
 			{
-                this.myMom.serveralert = num;
+                this.myMom.serveralert = previous;
 				MessageBox.Show("Unable to verify Server Alert as a valid integer, retaining original value.");
 			}
-            num = this.myMom.serverwarn;
+            previous = this.myMom.serverwarn;
 			try
 			{
                 // Warn is clamped to 1..5.
@@ -656,10 +656,10 @@ namespace SysAlive_3
 			}
 			catch
 			{
-                this.myMom.serverwarn = num;
+                this.myMom.serverwarn = previous;
 				MessageBox.Show("Unable to verify Server Warna s a valid integer, retaining original value.");
 			}
-            num = this.myMom.serverdelay;
+            previous = this.myMom.serverdelay;
 			try
 			{
                 // Delay has only a lower bound of 30, so any larger Int32 is kept.
@@ -671,10 +671,10 @@ namespace SysAlive_3
 			}
 			catch
 			{
-                this.myMom.serverdelay = num;
+                this.myMom.serverdelay = previous;
 				MessageBox.Show("Unable to verify Server Delay as a valid integer, retaining original value.");
 			}
-            num = this.myMom.servertimeout;
+            previous = this.myMom.servertimeout;
 			try
 			{
                 // Timeout is clamped to 10..60, although the label shows only the maximum.
@@ -690,14 +690,14 @@ namespace SysAlive_3
 			}
 			catch
 			{
-                this.myMom.servertimeout = num;
+                this.myMom.servertimeout = previous;
 				MessageBox.Show("Unable to verify Server Timeout as a valid integer, retaining original value.");
 			}
 			// The track bars hold tenths of a second and percent. For example, 35 becomes 3.5
 			// seconds and 80 becomes an opacity of 0.8.
-			this.myMom.dialogsecondstofade = (double)this.trkFadeTime.Value / 10.0;
-			this.myMom.dialogstartopacity = (double)this.trkStartOpacity.Value / 100.0;
-			this.myMom.dialogfacetime = (double)this.trkFaceTime.Value / 10.0;
+			this.myMom.dialogsecondstofade = this.trkFadeTime.Value / 10.0;
+			this.myMom.dialogstartopacity = this.trkStartOpacity.Value / 100.0;
+			this.myMom.dialogfacetime = this.trkFaceTime.Value / 10.0;
 			this.myMom.dialogdisable = ! this.chkUseDialog.Checked;
 			// At this call, the dialog settings are already written, but the sound and e-mail
 			// fields still hold their previous values.
@@ -734,12 +734,12 @@ namespace SysAlive_3
 
 		private void trkFadeTime_Scroll(object sender, EventArgs e)
 		{
-			this.lblFadeTime.Text = ((double)this.trkFadeTime.Value / 10.0).ToString() + " Seconds";
+			this.lblFadeTime.Text = (this.trkFadeTime.Value / 10.0).ToString() + " Seconds";
 		}
 
 		private void trkFaceTime_Scroll(object sender, EventArgs e)
 		{
-			this.lblFaceTime.Text = ((double)this.trkFaceTime.Value / 10.0).ToString() + " Seconds";
+			this.lblFaceTime.Text = (this.trkFaceTime.Value / 10.0).ToString() + " Seconds";
 		}
 
 		/// <summary>
