@@ -37,7 +37,7 @@ namespace SysAlive_3
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label label1;
 
-        private System.Windows.Forms.Label labelsuckmyarse;
+        private System.Windows.Forms.Label lblAddHost;
         private System.Windows.Forms.Timer tmrTicker;
 
         private System.Windows.Forms.Button btnErase;
@@ -207,7 +207,7 @@ namespace SysAlive_3
             this.txtHost = new System.Windows.Forms.TextBox();
             this.label2 = new System.Windows.Forms.Label();
             this.label1 = new System.Windows.Forms.Label();
-            this.labelsuckmyarse = new System.Windows.Forms.Label();
+            this.lblAddHost = new System.Windows.Forms.Label();
             this.tmrTicker = new System.Windows.Forms.Timer(this.components);
             this.groupBox1 = new System.Windows.Forms.GroupBox();
             this.btnClear5 = new System.Windows.Forms.Button();
@@ -337,7 +337,7 @@ namespace SysAlive_3
             this.gbxAddNew.Controls.Add(this.txtHost);
             this.gbxAddNew.Controls.Add(this.label2);
             this.gbxAddNew.Controls.Add(this.label1);
-            this.gbxAddNew.Controls.Add(this.labelsuckmyarse);
+            this.gbxAddNew.Controls.Add(this.lblAddHost);
             this.gbxAddNew.Location = new System.Drawing.Point(12, 318);
             this.gbxAddNew.Name = "gbxAddNew";
             this.gbxAddNew.Size = new System.Drawing.Size(545, 89);
@@ -414,14 +414,14 @@ namespace SysAlive_3
             this.label1.TabIndex = 3;
             this.label1.Text = "Port:";
             // 
-            // labelsuckmyarse
+            // lblAddHost
             // 
-            this.labelsuckmyarse.AutoSize = true;
-            this.labelsuckmyarse.Location = new System.Drawing.Point(18, 20);
-            this.labelsuckmyarse.Name = "labelsuckmyarse";
-            this.labelsuckmyarse.Size = new System.Drawing.Size(32, 13);
-            this.labelsuckmyarse.TabIndex = 3;
-            this.labelsuckmyarse.Text = "Host:";
+            this.lblAddHost.AutoSize = true;
+            this.lblAddHost.Location = new System.Drawing.Point(18, 20);
+            this.lblAddHost.Name = "lblAddHost";
+            this.lblAddHost.Size = new System.Drawing.Size(32, 13);
+            this.lblAddHost.TabIndex = 3;
+            this.lblAddHost.Text = "Host:";
             // 
             // tmrTicker
             // 
@@ -641,16 +641,16 @@ namespace SysAlive_3
         { // Set basic item height
             // The row is as tall as the larger of the font height and the icon height. Items are
             // cast to Server without a check, so any other item type throws here.
-            int atestheight = (int)lbxServer.Font.GetHeight();
+            int stringheight = (int)lbxServer.Font.GetHeight();
             int imgheight = 0;
             if (((Server)lbxServer.Items[e.Index]).Icon != null)
             {
                 imgheight = ((Server)lbxServer.Items[e.Index]).Icon.Height;
             }
 
-            if (atestheight > imgheight)
+            if (stringheight > imgheight)
             {
-                e.ItemHeight = atestheight;
+                e.ItemHeight = stringheight;
             }
             else
             {
@@ -676,15 +676,15 @@ namespace SysAlive_3
                         e.Graphics.DrawIcon(currentserver.Icon, e.Bounds.Left, e.Bounds.Top);
                     }
                     int textHeight = e.Bounds.Height;
-                    int bullshit = 0;
+                    int textoffset = 0;
                     // Centres the text vertically. Example: a 32 px row with a 13 px font gives an
                     // offset of 9.
-                    bullshit = (textHeight - lbxServer.Font.Height) / 2;
+                    textoffset = (textHeight - lbxServer.Font.Height) / 2;
                     using (SolidBrush brush = new SolidBrush(currentserver.BackColor))
                     {
                         e.Graphics.DrawString(currentserver.ToString(),
                             lbxServer.Font, brush,
-                            e.Bounds.Left + imgWidth, e.Bounds.Top + bullshit);
+                            e.Bounds.Left + imgWidth, e.Bounds.Top + textoffset);
                     }
                 }
                 else
@@ -772,26 +772,26 @@ namespace SysAlive_3
                 }
                 break;
             }
-            Server SuperTemp;
+            Server newserver;
             if (display == "")
             {
-                SuperTemp = new Server(host, port);
+                newserver = new Server(host, port);
             }
             else
             {
-                SuperTemp = new Server(display, host, port);
+                newserver = new Server(display, host, port);
             }
-            SuperTemp.Icon = newOne;
-            SuperTemp.Servertype = servertype;
-            SuperTemp.Delay = serverdelay;
-            SuperTemp.Alert = serveralert;
-            SuperTemp.Warn = serverwarn;
-            SuperTemp.Timeout = servertimeout;
+            newserver.Icon = newOne;
+            newserver.Servertype = servertype;
+            newserver.Delay = serverdelay;
+            newserver.Alert = serveralert;
+            newserver.Warn = serverwarn;
+            newserver.Timeout = servertimeout;
             // The first check is at a random time between 1 and serverdelay seconds, which spreads
             // new servers apart. Random.Next throws if serverdelay is 1 or less, because the upper
             // bound would be 1000 or below.
-            SuperTemp.MilliSeconds = rand.Next(1000, (serverdelay * 1000));
-            lbxServer.Items.Add(SuperTemp);
+            newserver.MilliSeconds = rand.Next(1000, (serverdelay * 1000));
+            lbxServer.Items.Add(newserver);
             NewLog(iconsunburst, "Added " + txtHost.Text + ":" + txtPort.Text + ".");
             txtHost.Text = "";
             txtPort.Text = "";
@@ -1084,8 +1084,8 @@ namespace SysAlive_3
             {
                 lbxMiniLog.Items.RemoveAt(0);
             }
-            LogItem Temp = new LogItem(Ico,Event);
-            lbxMiniLog.Items.Add(Temp);
+            LogItem logitem = new LogItem(Ico,Event);
+            lbxMiniLog.Items.Add(logitem);
             // The folder is checked on every call, so deleting it while the program runs does no
             // harm.
             if (!Directory.Exists(Path.GetDirectoryName(Application.ExecutablePath) + @"/logs/"))
@@ -1094,7 +1094,7 @@ namespace SysAlive_3
             }
             // The file name uses day-month-year without zero padding. btnFullLog_Click must build
             // the same name to find it.
-            File.AppendAllText(Application.StartupPath +@"/logs/" + DateTime.Now.Day.ToString() + @"-" + DateTime.Now.Month.ToString() + @"-" + DateTime.Now.Year.ToString() + @".log", Temp.ToString() + "\r\n");
+            File.AppendAllText(Application.StartupPath +@"/logs/" + DateTime.Now.Day.ToString() + @"-" + DateTime.Now.Month.ToString() + @"-" + DateTime.Now.Year.ToString() + @".log", logitem.ToString() + "\r\n");
         }
 
         /// <summary>
@@ -1114,9 +1114,9 @@ namespace SysAlive_3
                     // ListBox collection, which belongs to the UI thread.
                     Server[] servertoemail = new Server[lbxServer.Items.Count];
                     int z = 0;
-                    foreach (Server NoobcakesSauce in lbxServer.Items)
+                    foreach (Server server in lbxServer.Items)
                     {
-                            servertoemail[z] = NoobcakesSauce;
+                            servertoemail[z] = server;
                             z++;
                     }
                     threadedMailQueue sendmail = new threadedMailQueue(
@@ -1155,8 +1155,8 @@ namespace SysAlive_3
         {
             if (lbxServer.SelectedIndex != -1)
             {
-                DialogResult stuff = MessageBox.Show("Are you sure you wish to erase this server from the checking list?", "Confirm Erase", MessageBoxButtons.YesNo);
-                if (stuff == DialogResult.Yes)
+                DialogResult answer = MessageBox.Show("Are you sure you wish to erase this server from the checking list?", "Confirm Erase", MessageBoxButtons.YesNo);
+                if (answer == DialogResult.Yes)
                 {
                     NewLog(iconcaution, "Removed " + lbxServer.SelectedItem.ToString() + " from checklist.");
                     // The popup is cleared before the item is removed, because SelectedItem is
@@ -1175,22 +1175,22 @@ namespace SysAlive_3
                 e.DrawFocusRectangle();
                 if (lbxMiniLog.Items[e.Index] is LogItem)
                 {
-                    LogItem currentserver = (LogItem)lbxMiniLog.Items[e.Index];
+                    LogItem currentlog = (LogItem)lbxMiniLog.Items[e.Index];
                     int imgWidth = 0, imgheight = 0;
-                    if (currentserver.Icon != null)
+                    if (currentlog.Icon != null)
                     {
-                        imgWidth = currentserver.Icon.Width;
-                        imgheight = currentserver.Icon.Height;
-                        e.Graphics.DrawIcon(currentserver.Icon, e.Bounds.Left, e.Bounds.Top);
+                        imgWidth = currentlog.Icon.Width;
+                        imgheight = currentlog.Icon.Height;
+                        e.Graphics.DrawIcon(currentlog.Icon, e.Bounds.Left, e.Bounds.Top);
                     }
                     int textHeight = e.Bounds.Height;
-                    int bullshit = 0;
-                    bullshit = (textHeight - lbxMiniLog.Font.Height) / 2;
+                    int textoffset = 0;
+                    textoffset = (textHeight - lbxMiniLog.Font.Height) / 2;
                     using (SolidBrush brush = new SolidBrush(lbxMiniLog.ForeColor))
                     {
-                        e.Graphics.DrawString(currentserver.ToString(),
+                        e.Graphics.DrawString(currentlog.ToString(),
                             lbxMiniLog.Font, brush,
-                            e.Bounds.Left + imgWidth, e.Bounds.Top + bullshit);
+                            e.Bounds.Left + imgWidth, e.Bounds.Top + textoffset);
                     }
                 }
                 else
@@ -1205,7 +1205,7 @@ namespace SysAlive_3
 
         private void lbxMiniLog_MeasureItem(object sender, MeasureItemEventArgs e)
         {
-            int atestheight = (int)lbxMiniLog.Font.GetHeight();
+            int stringheight = (int)lbxMiniLog.Font.GetHeight();
             int imgheight = 0;
             // Items are cast to LogItem without a check, unlike the draw handler.
             if (((LogItem)lbxMiniLog.Items[e.Index]).Icon != null)
@@ -1213,9 +1213,9 @@ namespace SysAlive_3
                 imgheight = ((LogItem)lbxMiniLog.Items[e.Index]).Icon.Height;
             }
 
-            if (atestheight > imgheight)
+            if (stringheight > imgheight)
             {
-                e.ItemHeight = atestheight;
+                e.ItemHeight = stringheight;
             }
             else
             {
@@ -1258,12 +1258,12 @@ namespace SysAlive_3
                     {
                         ProgramData = xmlServerList.GetElementsByTagName(@"ProgramData");
                     }
-                    foreach (XmlNode oneServer in ProgramData)
+                    foreach (XmlNode oneProgramData in ProgramData)
                     {
-                        foreach (XmlNode childOfSingle in oneServer.ChildNodes)
+                        foreach (XmlNode oneSetting in oneProgramData.ChildNodes)
                         {
-                            string tagName = childOfSingle.Name;
-                            string value = childOfSingle.InnerText;
+                            string tagName = oneSetting.Name;
+                            string value = oneSetting.InnerText;
                             // Tag names are compared in lower case, so the case used in the file
                             // does not matter. Unknown tags are ignored, and a bad number keeps
                             // the value already held.
@@ -1482,29 +1482,29 @@ namespace SysAlive_3
                         // the entry is skipped, although the other fields were still read.
                         if (port != -1 && host != "")
                         {
-                            Server SuperTemp;
+                            Server newserver;
                             if (display == "")
                             {
-                                SuperTemp = new Server(host, port);
+                                newserver = new Server(host, port);
                             }
                             else
                             {
-                                SuperTemp = new Server(display, host, port);
+                                newserver = new Server(display, host, port);
                             }
-                            SuperTemp.Icon = iconunknown;
-                            SuperTemp.Servertype = servtype;
-                            SuperTemp.MilliSeconds = timecounter;
+                            newserver.Icon = iconunknown;
+                            newserver.Servertype = servtype;
+                            newserver.MilliSeconds = timecounter;
                             // Staggers first checks across one delay period so servers are not all
                             // polled at once. Example: delay 60 and 4 servers gives start times of
                             // 1000, 16000, 31000 and 46000 ms. Integer division, so with more
                             // servers than delay milliseconds the step becomes 0 and they all
                             // start at 1000 ms.
                             timecounter += ((this.serverdelay * 1000) / nodeList.Count);
-                            SuperTemp.Delay = serverdelay;
-                            SuperTemp.Alert = serveralert;
-                            SuperTemp.Warn = serverwarn;
-                            SuperTemp.Timeout = servertimeout;
-                            lbxServer.Items.Add(SuperTemp);
+                            newserver.Delay = serverdelay;
+                            newserver.Alert = serveralert;
+                            newserver.Warn = serverwarn;
+                            newserver.Timeout = servertimeout;
+                            lbxServer.Items.Add(newserver);
                         }
                     }
                 }
@@ -1628,8 +1628,8 @@ namespace SysAlive_3
             {
                 if (e.CloseReason != CloseReason.WindowsShutDown)
                 {
-                    DialogResult stuff = MessageBox.Show("Are you sure you wish to close SysAlive 3?", "Confirm Exit", MessageBoxButtons.YesNo);
-                    if (stuff != DialogResult.Yes)
+                    DialogResult answer = MessageBox.Show("Are you sure you wish to close SysAlive 3?", "Confirm Exit", MessageBoxButtons.YesNo);
+                    if (answer != DialogResult.Yes)
                     {
                         e.Cancel = true;
                     }

@@ -89,9 +89,9 @@ namespace SysAlive_3
 
                     // This centres the text vertically within an item row that may be taller
                     // because of the icon.
-                    int tableheight = (e.Bounds.Height - this.lbxOffline.Font.Height)/2;
+                    int textoffset = (e.Bounds.Height - this.lbxOffline.Font.Height)/2;
                     using (SolidBrush brush = new SolidBrush(this.lbxOffline.ForeColor))
-                        e.Graphics.DrawString(s.ToString(), this.lbxOffline.Font, brush, e.Bounds.Left + iconwidth, e.Bounds.Top + tableheight);
+                        e.Graphics.DrawString(s.ToString(), this.lbxOffline.Font, brush, e.Bounds.Left + iconwidth, e.Bounds.Top + textoffset);
                 }
                 else
                     using (SolidBrush brush = new SolidBrush(this.lbxOffline.BackColor))
