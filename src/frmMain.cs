@@ -667,19 +667,17 @@ namespace SysAlive_3
                 if (lbxServer.Items[e.Index] is Server)
                 {
                     Server currentserver = (Server)lbxServer.Items[e.Index];
-                    int imgWidth = 0, imgheight = 0;
+                    int imgWidth = 0;
                     if (currentserver.Icon != null)
                     {
                         imgWidth = currentserver.Icon.Width;
-                        imgheight = currentserver.Icon.Height;
                         // The icon is drawn at its own size, and the text starts after its width.
                         e.Graphics.DrawIcon(currentserver.Icon, e.Bounds.Left, e.Bounds.Top);
                     }
                     int textHeight = e.Bounds.Height;
-                    int textoffset = 0;
                     // Centres the text vertically. Example: a 32 px row with a 13 px font gives an
                     // offset of 9.
-                    textoffset = (textHeight - lbxServer.Font.Height) / 2;
+                    int textoffset = (textHeight - lbxServer.Font.Height) / 2;
                     using (SolidBrush brush = new SolidBrush(currentserver.BackColor))
                     {
                         e.Graphics.DrawString(currentserver.ToString(),
@@ -753,24 +751,14 @@ namespace SysAlive_3
                 return;
             }
             string display = txtDisplay.Text;
-            Icon newOne = null;
             ServerType servertype = ServerType.ConnectOnly; // Default value
-            try
-            {
-                newOne = iconunknown;
-            }
-            catch
-            {
-                    }
             // Only "HTTP" changes the type. Anything else, including a null selection, keeps
             // ConnectOnly.
             switch ((string)cmbType.SelectedItem)
             {
-                    case "HTTP":
+                case "HTTP":
                     servertype = ServerType.HTTP;
-                {
-                }
-                break;
+                    break;
             }
             Server newserver;
             if (display == "")
@@ -781,7 +769,7 @@ namespace SysAlive_3
             {
                 newserver = new Server(display, host, port);
             }
-            newserver.Icon = newOne;
+            newserver.Icon = iconunknown;
             newserver.Servertype = servertype;
             newserver.Delay = serverdelay;
             newserver.Alert = serveralert;
@@ -921,42 +909,38 @@ namespace SysAlive_3
                     SecondsLeft = 0;
                 }
                 lblNextCheck.Text += SecondsLeft;
+                switch (instance.Status)
                 {
-                    switch (instance.Status)
-                    {
-                        case State.checking:
-                            lblStatus.Text += "Checking...";
-                            break;
-                        case State.online:
-                            lblStatus.Text += "Online!";
-                            break;
-                        case State.warn:
-                            lblStatus.Text += @"Warning - At " + instance.Failures
-                                .ToString() + @" Failures (of " + serveralert.ToString() + ")";
-                            break;
-                        case State.unknown:
-                            lblStatus.Text += "Unknown";
-                            break;
-                        case State.offline:
-                            lblStatus.Text += "Offline - Exceeded " + serveralert.ToString() + " failure(s) (Total: " + instance.Failures + ")";
-                            break;
-                    }
-                    switch (instance.Servertype)
-                    {
-                        case ServerType.HTTP:
-                            lblHost.Text += " [HTTP]";
-                            break;
-                        default:
-                            lblHost.Text += " [Connect Only]";
-                            break;
-                    }
+                    case State.checking:
+                        lblStatus.Text += "Checking...";
+                        break;
+                    case State.online:
+                        lblStatus.Text += "Online!";
+                        break;
+                    case State.warn:
+                        lblStatus.Text += @"Warning - At " + instance.Failures
+                            .ToString() + @" Failures (of " + serveralert.ToString() + ")";
+                        break;
+                    case State.unknown:
+                        lblStatus.Text += "Unknown";
+                        break;
+                    case State.offline:
+                        lblStatus.Text += "Offline - Exceeded " + serveralert.ToString() + " failure(s) (Total: " + instance.Failures + ")";
+                        break;
+                }
+                switch (instance.Servertype)
+                {
+                    case ServerType.HTTP:
+                        lblHost.Text += " [HTTP]";
+                        break;
+                    default:
+                        lblHost.Text += " [Connect Only]";
+                        break;
                 }
             }
             if (showokay)
             {
-                {
-                    iconHandler.Icon = icontrayokay;
-                }
+                iconHandler.Icon = icontrayokay;
             }
             else
             {
@@ -1145,7 +1129,7 @@ namespace SysAlive_3
             NewLog(iconcaution, "Program started monitoring.");
             // The file is checked relative to the working directory, while logs use the executable
             // folder. The two can differ.
-            if (File .Exists("servers.xml"))
+            if (File.Exists("servers.xml"))
             {
                 LoadServers();
             }
@@ -1176,16 +1160,14 @@ namespace SysAlive_3
                 if (lbxMiniLog.Items[e.Index] is LogItem)
                 {
                     LogItem currentlog = (LogItem)lbxMiniLog.Items[e.Index];
-                    int imgWidth = 0, imgheight = 0;
+                    int imgWidth = 0;
                     if (currentlog.Icon != null)
                     {
                         imgWidth = currentlog.Icon.Width;
-                        imgheight = currentlog.Icon.Height;
                         e.Graphics.DrawIcon(currentlog.Icon, e.Bounds.Left, e.Bounds.Top);
                     }
                     int textHeight = e.Bounds.Height;
-                    int textoffset = 0;
-                    textoffset = (textHeight - lbxMiniLog.Font.Height) / 2;
+                    int textoffset = (textHeight - lbxMiniLog.Font.Height) / 2;
                     using (SolidBrush brush = new SolidBrush(lbxMiniLog.ForeColor))
                     {
                         e.Graphics.DrawString(currentlog.ToString(),
@@ -1525,7 +1507,6 @@ namespace SysAlive_3
                 // CreateText truncates servers.xml at once, so an exception partway leaves a
                 // partial file. The writer is only closed on success.
                 StreamWriter wsw = File.CreateText("servers.xml");
-                FileStream wsa = (FileStream)wsw.BaseStream;
                 wsw.WriteLine("<?xml version='1.0'?>");
                 wsw.WriteLine("<sysalive>");
                 wsw.WriteLine("<programdata>");
@@ -1543,10 +1524,9 @@ namespace SysAlive_3
                 wsw.WriteLine("<facetime>" + dialogfacetime.ToString() + "</facetime>");
                 wsw.WriteLine("<fadetime>" + dialogsecondstofade.ToString() + "</fadetime>");
                 wsw.WriteLine("<startingopacity>" + dialogstartopacity.ToString() + "</startingopacity>");
-                // Replacing a backslash with a backslash leaves the path unchanged. Text fields
-                // are XML escaped, so a value containing < or & still loads.
-                wsw.WriteLine("<warningsound>" + SecurityElement.Escape(soundwarning.Replace(@"\", @"\")) + "</warningsound>");
-                wsw.WriteLine("<offlinesound>" + SecurityElement.Escape(soundoffline.Replace(@"\", @"\")) + "</offlinesound>");
+                // Text fields are XML escaped, so a value containing < or & still loads.
+                wsw.WriteLine("<warningsound>" + SecurityElement.Escape(soundwarning) + "</warningsound>");
+                wsw.WriteLine("<offlinesound>" + SecurityElement.Escape(soundoffline) + "</offlinesound>");
                 if (usesounds)
                 {
                     wsw.WriteLine("<usesound>yes</usesound>");

@@ -196,7 +196,6 @@ namespace SysAlive_3
                 this.lbxOffline.Invalidate();
 
                 this.Show();
-                int Handle = this.Handle.ToInt32();
                 this.Invalidate();
             }
 
