@@ -169,7 +169,7 @@ namespace SysAlive_3
                     client.Close();
                 }
             }
-            catch (Exception e1)
+            catch
             {
             }
             // This is reached even after an exception, so the server always becomes checkable
@@ -331,7 +331,7 @@ namespace SysAlive_3
 
                 return ret;
             }
-            catch (Exception e)
+            catch
             {
                 // A read that fails partway, such as on a dropped connection, also counts as a
                 // failed page, and the response is released.
